@@ -5,7 +5,7 @@ using UnityEngine;
 public class BoxView : MonoBehaviour
 {
     public Animator openAni;
-    public Action   onEnd;
+    public System.Action   onEnd;
 
     public void show()
     {

@@ -6,7 +6,7 @@ public class BuyCoinView : MonoBehaviour
 {
     public CoinUnit videoCoinUnit;
     public CoinUnit[] coinList;
-    public Action onClose;
+    public System.Action onClose;
     private bool isInit;
 
 
@@ -57,7 +57,7 @@ public class BuyCoinView : MonoBehaviour
 
     public void onClickIAP(int idx)
     {
-        CalvoRoIAP.Buy(GameManager.instance.setting.IPAProductIds[idx]);
+        CrazyAntIAP.Buy(GameManager.instance.setting.IPAProductIds[idx]);
     }
 
     public void onClickVideo(int idx)

@@ -131,7 +131,7 @@ public class CoinGroup : MonoBehaviour,ITimerEvent
                             TimerManager.instance.removeEventListeners(this);
                             rect.GetComponent<ImageAnimation>().stop(false);
                             GameManager.instance.gamePool.Despawn(transform);
-                            GameManager.instance.mainUI.coinRolling.addScore(_score);
+                            GameManager.instance.mainUI.coinRolling.addScore(_score, true);
                         }
                     });
                     // Runs on unscaled time, in step with the falling phase.

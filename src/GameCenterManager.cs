@@ -8,7 +8,7 @@ public class GameCenterManager : MonoBehaviour {
 	static private GameCenterManager _instance;
 	static public GameCenterManager instance{ get { return _instance; } }
 	public string userInfo;
-	private Action _onReportScoreSuccess;
+	private System.Action _onReportScoreSuccess;
 	void Awake(){
 		if (_instance != null) {
 			throw new UnityException ("GameCenterManager is a singleton");
@@ -42,7 +42,7 @@ public class GameCenterManager : MonoBehaviour {
 			Social.ShowAchievementsUI ();
 		}
 	}
-	public void reportScore(int score , string board , Action onReportSuccess){
+	public void reportScore(int score , string board , System.Action onReportSuccess){
 		_onReportScoreSuccess = onReportSuccess;
 		Social.ReportScore (score , board , HandleScoreReported);
 	}

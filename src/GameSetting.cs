@@ -112,7 +112,7 @@ public class GameSetting : MonoBehaviour {
 			string shareStr = common.TextUtil.toRichText (common.DataManager.instance.doc ["text43"].ToString (), IPACoins [index].ToString ());
 			ProBoxModule.instance.show (shareStr);
 		}
-		Tianti.AppLogger.onBuy ("taptap", productId, 1, coinRmb[index],"@last");
+		Obberel.AppLogger.onBuy ("taptap", productId, 1, coinRmb[index],"@last");
 		 PlayerPrefs.SetInt (Config.CACHE_MY_COIN, _myCoin);
 		if (onCoinChange != null) {
 			onCoinChange (_myCoin);

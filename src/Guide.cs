@@ -38,7 +38,7 @@ public class Guide : MonoBehaviour {
 		// Tapping the supply item triggers it, then chains straight into the gas bar guide with
 		// text51.
 		_guideView.onHotZoneClick = delegate() {            
-            bomb.onAttack(default(RaycastHit));
+            bomb.onAttack(default(RaycastHit), 1);
             guideType = GuideType.GasUI;
             textIdx = "text51";
             show();
