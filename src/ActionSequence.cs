@@ -577,8 +577,7 @@ public class ActionSequence : MonoBehaviour
                 tf = GameManager.instance.gamePool.Spawn(GameManager.instance.prefabSetting.solderNoShadow);
                 soldier = tf.GetComponent<Soldier>();
                 soldier.datas = d.soldierData.solderPrefab;
-                // Data-type soldiers spawned here always start with 1 HP, not the configured hp.
-                soldier.setHP(1);
+                soldier.setHP(d.soldierData.hp);
             }
             else
             {
@@ -806,13 +805,9 @@ public class ActionSequence : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// This does nothing unless the tween reports IsPlaying, which a tween paused through pause()
-    /// will not do.
-    /// </summary>
     public void resume()
     {
-        if (_curTween != null && _curTween.IsPlaying())
+        if (_curTween != null && !_curTween.IsPlaying())
         {
             _curTween.Play();
         }
@@ -939,9 +934,9 @@ public class ActionSequence : MonoBehaviour
         }
     }
     /// <summary>
-    /// The name says two seconds, but the wait is 1.0 seconds. Coroutines share this one instance.
+    /// Coroutines share this one instance.
     /// </summary>
-    public WaitForSeconds waitTwoSecs = new WaitForSeconds(1.0f);
+    public WaitForSeconds waitTwoSecs = new WaitForSeconds(2.0f);
 
     protected virtual IEnumerator clearSoldier(GameObject soldiers)
     {
