@@ -36,11 +36,11 @@ public class Config{
 		Guide
     }
 
-	public static string LANGUAGE_PATH;
+	public static string LANGUAGE_PATH = "language";
 
 	public static Vector3 TOWARDS_RIGHT_SCALE = new Vector3(-1,1,1);
 
-	public static string PATH_DOC;
+	public static string PATH_DOC = "doc";
 
 	public static string CACHE_VIDEO_TIME = "VideoAvailableTime";
 	public static string CACHE_24COUNTER = "Counter24";

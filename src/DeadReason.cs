@@ -1,0 +1,5 @@
+public enum DeadReason {
+	Attack,
+	Gas,
+	Timeout
+}

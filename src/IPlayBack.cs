@@ -1,0 +1,6 @@
+/// <summary>
+/// Something PlayBackRecordModule restores on rewind, at once or animated.
+/// </summary>
+public interface IPlayBack {
+	void playBack (bool completeImediatly);
+}

@@ -1,0 +1,5 @@
+namespace common {
+	public interface ITimerEvent {
+		void onUpdate ();
+	}
+}
