@@ -29,7 +29,8 @@ public class GameManager : ITimerEvent {
 	public GunSetting gunSetting;
 	public PrefabSetting prefabSetting;
 	public GameUI mainUI;
-	public SpawnPool gamePool;
+	/// The "game" pool that each scene holds.
+	public SpawnPool gamePool { get { return PoolManager.Pools["game"]; } }
 	public Gun curGunSetting;
 	/// Ammo per gun, indexed by gun id.
 	public GunData[] gunData;
@@ -100,7 +101,6 @@ public class GameManager : ITimerEvent {
 	}
 
 	public void init() {
-		gamePool = PoolManager.Pools["game"];
 		_sceneName = SceneManager.GetActiveScene().name;
 		isRandom = SceneSetting.instance.randomScenes.Contains(_sceneName);
 		_coinPrefab = Resources.Load<GameObject>("Prefab/CoinGroup").transform;
@@ -552,7 +552,6 @@ public class GameManager : ITimerEvent {
 		PlayBackRecordModule.instance.clear();
 		actionSequence = null;
 		mainUI = null;
-		gamePool = null;
 		_supply = null;
 		_restrict = null;
 		_curSoldierList = null;
