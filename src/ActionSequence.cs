@@ -547,7 +547,7 @@ public class ActionSequence : MonoBehaviour
             return;
         }
         int curs = 0;
-        for(int i = 0; i < soldierCount; i++)
+        for(int i = 0; i < soldierCount && _group.soldierToCreate.Count > 0; i++)
         {
             RandomSoldierActionData d;
             int soldierPoint = UnityEngine.Random.Range(0, _group.soldierToCreate.Count);
