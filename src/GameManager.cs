@@ -1,3 +1,4 @@
+using System.Collections;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using PathologicalGames;
@@ -52,6 +53,7 @@ public class GameManager : ITimerEvent {
 	bool _slowing;
 	float _loadLeft, _changeLeft;
 	bool _listEnded = true;
+	bool _listsCleared, _cameraBack;
 	GroupRestrict _restrict;
 	int _restrictKills;
 	float _restrictLeft;
@@ -447,6 +449,8 @@ public class GameManager : ITimerEvent {
 	public void onClickBack() {
 		mainUI.onPlayBack();
 		actionSequence.clearStuffBeforeSavePoint(actionSequence.actionIdx - 1);
+		_listsCleared = _cameraBack = false;
+		actionSequence.StartCoroutine(afterListsCleared());
 		if (_supply != null) {
 			_supply.stopAll();
 		}
@@ -466,11 +470,26 @@ public class GameManager : ITimerEvent {
 		PlayBackRecordModule.instance.clear(true);
 		mainUI.groupRestrict.hide();
 		_restrict = null;
-		curStatus = GameStatus.playing;
 		showBullet(false);
 		mainUI.onDramaEnd();
-		// A positive index is kept, so play resumes after the save.
-		actionSequence.startGame();
+		_cameraBack = true;
+		playOnAfterBack();
+	}
+
+	/// The rewound lists are hidden after waitTwoSecs (started just before this), so a list made
+	/// current again is not hidden under the player.
+	IEnumerator afterListsCleared() {
+		yield return actionSequence.waitTwoSecs;
+		_listsCleared = true;
+		playOnAfterBack();
+	}
+
+	/// Once the camera is back and the lists are cleared; a positive index resumes after the save.
+	void playOnAfterBack() {
+		if (_listsCleared && _cameraBack) {
+			curStatus = GameStatus.playing;
+			actionSequence.startGame();
+		}
 	}
 
 	public void onFail() {

@@ -111,7 +111,8 @@ public class GameManagerTests
         Assert.Equal("100", rv.costTxt.text);
         Play.Do("click RewindUseCoin");
         Assert.Equal(coins - 100, gm.setting.myCoin);
-        Play.Do("wait 1.6");
+        // Play goes on once the camera is back and the rewound list is cleared (after 2 s).
+        Play.Do("wait 2.1");
         Assert.Equal(GameManager.GameStatus.playing, gm.curStatus);
         Assert.Equal(4, gm.gunData[0].bulletNum);
         // The fuel of the save, plus fallTime (6) so a crate can land before it runs out.
@@ -121,6 +122,12 @@ public class GameManagerTests
         Assert.Equal(3, gm.actionSequence.actionIdx);
         Play.Do("wait 1.6");
         Assert.Equal(6f, Camera.main.transform.position.x, 2);
+        // The list made current again stands, and killing its enemy ends it.
+        Play.Do("wait 1");
+        var enemyI = Host.Find("enemyI").GetComponent<Soldier>();
+        Play.Do("shoot enemyI");
+        Assert.True(enemyI.isDead);
+        Assert.Equal(4, gm.actionSequence.actionIdx);
     }
 
     [Fact]
