@@ -16,7 +16,7 @@ namespace DG.Tweening
         internal bool unscaled, paused, killed, complete, started;
 
         internal Tween() { TweenManager.tweens.Add(this); }
-        internal float fullDuration { get { return loops < 0 ? float.PositiveInfinity : duration * loops; } }
+        internal float fullDuration { get { return duration * loops; } }
         internal virtual void startup() { }
         internal abstract void apply(float ratio);
 
@@ -44,7 +44,7 @@ namespace DG.Tweening
             {
                 int loop = (int)(elapsed / duration);
                 p = elapsed / duration - loop;
-                if (loops >= 0 && loop >= loops) { loop = loops - 1; p = 1; }
+                if (loop >= loops) { loop = loops - 1; p = 1; }
                 if (loopType == LoopType.Yoyo && loop % 2 == 1) p = 1 - p;
             }
             apply(EaseCurve.eval(ease, p));

@@ -9,8 +9,8 @@ namespace DG.Tweening
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween { t.ease = ease; return t; }
         public static T SetDelay<T>(this T t, float delay) where T : Tween { t.delay = delay; return t; }
-        public static T SetLoops<T>(this T t, int loops, LoopType loopType = LoopType.Restart) where T : Tween
-        { t.loops = loops == 0 ? 1 : loops; t.loopType = loopType; return t; }
+        public static T SetLoops<T>(this T t, int loops, LoopType loopType) where T : Tween
+        { t.loops = loops; t.loopType = loopType; return t; }
         /// true: runs on unscaled time, so timeScale does not slow it.
         public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.unscaled = isIndependentUpdate; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
@@ -25,7 +25,7 @@ namespace DG.Tweening
         public static void Kill(this Tween t, bool complete = false)
         {
             if (t == null || t.killed) return;
-            if (complete && t.loops >= 0) t.goTo(t.fullDuration);
+            if (complete) t.goTo(t.fullDuration);
             t.kill();
         }
         public static T Pause<T>(this T t) where T : Tween { t.paused = true; return t; }

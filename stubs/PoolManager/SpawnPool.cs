@@ -6,12 +6,12 @@ namespace PathologicalGames
 {
     public class SpawnPool : MonoBehaviour
     {
-        public string poolName = "";
+        string poolName;
         readonly List<PrefabPool> _prefabPools = new List<PrefabPool>();
 
         void Awake()
         {
-            if (poolName == "") poolName = gameObject.name;
+            poolName = gameObject.name;
             PoolManager.Pools[poolName] = this;
         }
 

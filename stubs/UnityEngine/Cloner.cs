@@ -14,12 +14,6 @@ namespace UnityEngine
         internal static Object Clone(Object original)
         {
             var src = original as GameObject ?? (original as Component)?.gameObject;
-            if (src == null)
-            {
-                var o = original.Copy();
-                o._name += "(Clone)";
-                return o;
-            }
             var map = new Dictionary<Object, Object>();
             var root = Make(src, null, map);
             foreach (var kv in map) if (kv.Key is Component) CopyFields(kv.Key, kv.Value, map, 0);

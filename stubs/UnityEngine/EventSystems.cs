@@ -1,14 +1,12 @@
 // Stands in for Unity's EventSystem: pointer events the host sends to a UI object (no raycasting).
 using System;
 using System.Linq;
-using UnityEngine.UI;
 
 namespace UnityEngine.EventSystems
 {
-    public interface IEventSystemHandler { }
-    public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-    public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+    public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
+    public interface IPointerDownHandler { void OnPointerDown(PointerEventData eventData); }
+    public interface IPointerUpHandler { void OnPointerUp(PointerEventData eventData); }
 
     public class BaseEventData
     {
@@ -17,27 +15,21 @@ namespace UnityEngine.EventSystems
 
     public class PointerEventData : BaseEventData
     {
-        public Vector2 position;
         public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
     }
 
     public class EventSystem : MonoBehaviour
     {
-        public static EventSystem current { get; set; } = new EventSystem();
+        public static EventSystem current { get; } = new EventSystem();
 
-        // Host: whether the finger is over UI, as IsPointerOverGameObject reports it.
-        public static bool pointerOverUI;
+        public bool IsPointerOverGameObject(int pointerId) => false;
 
-        public bool IsPointerOverGameObject(int pointerId) => pointerOverUI;
-
-        // Host: pointer down, up and click on an active object not behind a CanvasGroup that blocks
-        // raycasts off; each goes to the first object from go upwards with a handler, as Unity does.
+        // Host: pointer down, up and click on an active object; each goes to the first object from go
+        // upwards with a handler, as Unity does.
         public static void Click(GameObject go)
         {
             if (go == null || !go.activeInHierarchy) return;
-            for (var t = go.transform; t != null; t = t._parent)
-                if (t.GetComponent<CanvasGroup>() is CanvasGroup g && !g.blocksRaycasts) return;
-            var data = new PointerEventData(current) { position = Input.mousePosition };
+            var data = new PointerEventData(current);
             Send<IPointerDownHandler>(go, h => h.OnPointerDown(data));
             Send<IPointerUpHandler>(go, h => h.OnPointerUp(data));
             Send<IPointerClickHandler>(go, h => h.OnPointerClick(data));

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum AnimatorUpdateMode { Normal, AnimatePhysics, UnscaledTime }
+    public enum AnimatorUpdateMode { Normal, UnscaledTime }
 
     // A state is entered by Play(name) or by SetInteger(param, value) as the key "param=value".
     // States given a clip by the host (AddClip) end after its length, scaled by speed and timed by
@@ -64,7 +64,7 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public float volume = 1, pitch = 1;
-        public bool loop, mute;
+        public bool loop;
         bool _playing;
         float _start, _offset;
 
@@ -73,7 +73,6 @@ namespace UnityEngine
 
         public float time
         {
-            get => _playing ? pos : _offset;
             set { _offset = value; _start = Time.unscaledTime; }
         }
 

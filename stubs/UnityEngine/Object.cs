@@ -23,12 +23,8 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => !Null(o);
         public override bool Equals(object o) => base.Equals(o);
         public override int GetHashCode() => base.GetHashCode();
-        public override string ToString() => name + " (" + GetType().FullName + ")";
-
-        internal Object Copy() => (Object)MemberwiseClone();
 
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original);
-        public static void Destroy(Object obj) => Player.Destroy(obj);
 
         public static T[] FindObjectsOfType<T>() where T : Object =>
             Player.objects.Where(g => g.activeInHierarchy).SelectMany(g => g._components).OfType<T>().ToArray();
@@ -46,14 +42,11 @@ namespace UnityEngine
         internal bool _active = true, _asset, _ddol;
         internal List<Component> _components = new List<Component>();
 
-        public GameObject() : this("New Game Object") { }
-
         public GameObject(string name, params Type[] components)
         {
             _name = name;
             Player.objects.Add(this);
             Attach(Array.IndexOf(components, typeof(RectTransform)) >= 0 ? new RectTransform() : new Transform());
-            foreach (var t in components) if (!typeof(Transform).IsAssignableFrom(t)) AddComponent(t);
         }
 
         public Transform transform { get; private set; }
@@ -61,7 +54,6 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
         public bool activeSelf => _active;
         public bool activeInHierarchy => _active && (transform._parent == null || transform._parent._go.activeInHierarchy);
-        public bool CompareTag(string t) => tag == t;
 
         public void SetActive(bool value)
         {
@@ -156,10 +148,8 @@ namespace UnityEngine
 
         public GameObject gameObject => _go;
         public Transform transform => _go?.transform;
-        public string tag { get => _go.tag; set => _go.tag = value; }
-        public bool CompareTag(string t) => _go.CompareTag(t);
+        public string tag { set => _go.tag = value; }
         public T GetComponent<T>() => _go.GetComponent<T>();
-        public Component GetComponent(string type) => _go.GetComponent(type);
         public T GetComponentInChildren<T>(bool includeInactive = false) => _go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => _go.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => _go.GetComponentInParent<T>();

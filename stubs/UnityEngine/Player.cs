@@ -2,13 +2,13 @@
 // Host API (for the host program and tests; game code does not use it):
 //   Player.Step()                 one frame of Player.frameTime (default 1/30 s)
 //   Player.Run(seconds)           frames until that much unscaled time has passed
-//   Player.onFrameEnd             after each frame's Starts, Updates and coroutines, before destroys
+//   Player.onFrameEnd             after each frame's Starts, Updates and coroutines
 //   Player.Reset() / onReset      destroy every object and asset, clear Input, Time, PlayerPrefs
 //                                 (memory only, file detached), Resources, Social; then raise onReset
 //   Player.log                    receives Debug.Log*/print lines and script exceptions
 //   Player.Build(build)           objects made inside get Awake, then OnEnable, once build returns
 //   SceneManager.Register(name, build); Resources.Register(path, asset); Resources.folder
-//   Input.SetTouch(pos, phase) / ClearTouch(); EventSystem.Click(go); EventSystem.pointerOverUI
+//   Input.SetTouch(pos, phase) / ClearTouch(); EventSystem.Click(go)
 //   animator.AddClip(state, length, endEvent); PlayerPrefs.file; Screen.width/height;
 //   AudioClip.Create(name, length)
 using System;
@@ -29,7 +29,6 @@ namespace UnityEngine
         internal static List<GameObject> objects = new List<GameObject>();
         internal static List<Coroutine> coroutines = new List<Coroutine>();
         internal static bool inFrame;
-        static List<Object> _toDestroy = new List<Object>();
         static List<Component> _built;
         static int _building;
         static Dictionary<(Type, string), MethodInfo> _methods = new Dictionary<(Type, string), MethodInfo>();
@@ -48,12 +47,6 @@ namespace UnityEngine
             RunCoroutines(true);
             try { onFrameEnd?.Invoke(); }
             catch (Exception e) { log(e.ToString()); }
-            while (_toDestroy.Count > 0)
-            {
-                var list = _toDestroy.ToArray();
-                _toDestroy.Clear();
-                foreach (var o in list) DestroyNow(o);
-            }
             SceneManager.EndFrame();
             inFrame = false;
             Input.EndFrame();
@@ -82,11 +75,9 @@ namespace UnityEngine
                 if (!go._destroyed && go.transform._parent == null) DestroyNow(go);
             objects.Clear();
             coroutines.Clear();
-            _toDestroy.Clear();
             _building = 0;
             Time.Reset();
             Input.ClearTouch();
-            EventSystems.EventSystem.pointerOverUI = false;
             PlayerPrefs.Clear();
             Resources.Clear();
             SceneManager.Reset();
@@ -134,31 +125,15 @@ namespace UnityEngine
             else if (!b.enabled && b._onEnabled) { b._onEnabled = false; Send(b, "OnDisable"); }
         }
 
-        internal static void Destroy(Object o)
+        internal static void DestroyNow(GameObject go)
         {
-            if (o != null && !_toDestroy.Contains(o)) _toDestroy.Add(o);
-        }
-
-        internal static void DestroyNow(Object o)
-        {
-            if (o is GameObject go)
-            {
-                if (go._destroyed) return;
-                var tree = go.Tree(true);
-                var comps = tree.SelectMany(g => g._components).ToList();
-                Deactivate(comps);
-                foreach (var c in comps) if (c._awoken) Send(c, "OnDestroy");
-                go.transform._parent?._children.Remove(go.transform);
-                foreach (var g in tree) Kill(g);
-            }
-            else if (o is Component c && !(c is Transform) && !c._destroyed)
-            {
-                Deactivate(new[] { c });
-                if (c._awoken) Send(c, "OnDestroy");
-                c._destroyed = true;
-                c._go._components.Remove(c);
-            }
-            else if (o != null) o._destroyed = true;
+            if (go._destroyed) return;
+            var tree = go.Tree(true);
+            var comps = tree.SelectMany(g => g._components).ToList();
+            Deactivate(comps);
+            foreach (var c in comps) if (c._awoken) Send(c, "OnDestroy");
+            go.transform._parent?._children.Remove(go.transform);
+            foreach (var g in tree) Kill(g);
         }
 
         internal static void Kill(GameObject g)
@@ -195,7 +170,6 @@ namespace UnityEngine
                     WaitForEndOfFrame _ => true,
                     WaitForSeconds _ => co.frame < Time.frameCount && Time._time >= co.until - 1e-6,
                     AsyncOperation a => a.isDone,
-                    Coroutine c => c.done,
                     _ => co.frame < Time.frameCount
                 };
                 if (ready) Resume(co);

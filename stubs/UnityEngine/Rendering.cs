@@ -42,15 +42,15 @@ namespace UnityEngine
     {
         public Collider collider { get; internal set; }
         public Vector3 point { get; internal set; }
-        public float distance { get; internal set; }
         public Transform transform => collider?.transform;
     }
 
     public static class Physics
     {
         // Nearest enabled BoxCollider of an active object along the ray, tested in the box's local space.
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity)
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
         {
+            float maxDistance = float.PositiveInfinity;
             hitInfo = default;
             bool any = false;
             foreach (var go in Player.objects.ToArray())
@@ -61,12 +61,12 @@ namespace UnityEngine
                     if (!(c is BoxCollider b) || !b.enabled) continue;
                     var o = b.transform.InverseTransformPoint(ray.origin);
                     var d = b.transform.InverseTransformPoint(ray.origin + ray.direction) - o;
-                    Vector3 lo = b.center - b.size * 0.5f, hi = b.center + b.size * 0.5f;
+                    Vector3 lo = b.size * -0.5f, hi = b.size * 0.5f;
                     float t0 = 0, t1 = maxDistance;
                     if (Slab(o.x, d.x, lo.x, hi.x, ref t0, ref t1) && Slab(o.y, d.y, lo.y, hi.y, ref t0, ref t1) && Slab(o.z, d.z, lo.z, hi.z, ref t0, ref t1))
                     {
                         maxDistance = t0;
-                        hitInfo = new RaycastHit { collider = b, point = ray.GetPoint(t0), distance = t0 };
+                        hitInfo = new RaycastHit { collider = b, point = ray.GetPoint(t0) };
                         any = true;
                     }
                 }
@@ -93,17 +93,14 @@ namespace UnityEngine
 
     public class BoxCollider : Collider
     {
-        public Vector3 center;
         public Vector3 size = Vector3.one;
     }
 
     public class Renderer : Component
     {
-        [SerializeField] bool _enabled = true;
         [SerializeField] Material _material;
-        public bool enabled { get => _enabled; set => _enabled = value; }
-        public Material material { get => _material; set => _material = value; }
-        public Material sharedMaterial { get => _material; set => _material = value; }
+        public Material material { set => _material = value; }
+        public Material sharedMaterial => _material;
         public string sortingLayerName = "Default";
         public int sortingOrder;
     }
@@ -116,7 +113,7 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        public Rect rect { get; set; }
+        public Rect rect { get; }
     }
 
     public class Material : Object { }

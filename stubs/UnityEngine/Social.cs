@@ -56,7 +56,7 @@ namespace UnityEngine.SocialPlatforms
         IUserProfile[] friends { get; }
     }
 
-    public interface IAchievement { string id { get; } }
+    public interface IAchievement { }
 
-    public interface IAchievementDescription { string id { get; } }
+    public interface IAchievementDescription { }
 }

@@ -15,7 +15,6 @@ namespace UnityEngine
         // Setting it loads the prefs from that file (lines key=type:value); every change is saved there.
         public static string file
         {
-            get => _file;
             set
             {
                 _file = value;
@@ -26,20 +25,15 @@ namespace UnityEngine
                     int eq = line.IndexOf('='), colon = line.IndexOf(':', eq + 1);
                     if (eq < 0 || colon < 0) continue;
                     string k = Uri.UnescapeDataString(line.Substring(0, eq)), type = line.Substring(eq + 1, colon - eq - 1), v = line.Substring(colon + 1);
-                    _d[k] = type == "int" ? int.Parse(v, CultureInfo.InvariantCulture) : type == "float" ? float.Parse(v, CultureInfo.InvariantCulture) : (object)Uri.UnescapeDataString(v);
+                    _d[k] = type == "int" ? int.Parse(v, CultureInfo.InvariantCulture) : (object)float.Parse(v, CultureInfo.InvariantCulture);
                 }
             }
         }
 
-        public static int GetInt(string key, int defaultValue = 0) => _d.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0) => _d.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => _d.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
+        public static int GetInt(string key) => _d.TryGetValue(key, out var v) && v is int i ? i : 0;
+        public static float GetFloat(string key) => _d.TryGetValue(key, out var v) && v is float f ? f : 0;
         public static void SetInt(string key, int value) => Set(key, value);
         public static void SetFloat(string key, float value) => Set(key, value);
-        public static void SetString(string key, string value) => Set(key, value);
-        public static bool HasKey(string key) => _d.ContainsKey(key);
-        public static void DeleteKey(string key) { _d.Remove(key); Save(); }
-        public static void DeleteAll() { _d.Clear(); Save(); }
 
         static void Set(string key, object value) { _d[key] = value; Save(); }
 
@@ -47,7 +41,7 @@ namespace UnityEngine
         {
             if (_file == null) return;
             File.WriteAllLines(_file, _d.Select(kv => Uri.EscapeDataString(kv.Key) + "=" + (kv.Value is int i ? "int:" + i.ToString(CultureInfo.InvariantCulture)
-                : kv.Value is float f ? "float:" + f.ToString("R", CultureInfo.InvariantCulture) : "string:" + Uri.EscapeDataString((string)kv.Value))));
+                : "float:" + ((float)kv.Value).ToString("R", CultureInfo.InvariantCulture))));
         }
 
         internal static void Clear() { _d.Clear(); _file = null; }
@@ -68,19 +62,18 @@ namespace UnityEngine
         public static void Register(string path, Object asset)
         {
             _assets[path] = asset;
-            var go = asset as GameObject ?? (asset as Component)?.gameObject;
+            var go = asset as GameObject;
             if (go != null)
                 foreach (var g in go.Tree(true)) { g._asset = true; Player.objects.Remove(g); }
         }
 
         public static T Load<T>(string path) where T : Object => (T)Load(path, typeof(T));
-        public static Object Load(string path) => Load(path, typeof(Object));
 
         static Object Load(string path, Type type)
         {
             if (_assets.TryGetValue(path, out var a))
                 return type.IsInstanceOfType(a) ? a : a is GameObject g && typeof(Component).IsAssignableFrom(type) ? g.GetComponent(type) : null;
-            if (type == typeof(TextAsset) || type == typeof(Object))
+            if (type == typeof(TextAsset))
                 foreach (var ext in new[] { ".json", ".txt" })
                 {
                     var f = Path.Combine(folder, path + ext);

@@ -8,7 +8,6 @@ namespace UnityEngine
         internal static double _time, _unscaled, _level;
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float time => (float)_time;
         public static float unscaledTime => (float)_unscaled;
         public static float realtimeSinceStartup => (float)_unscaled;
         public static float timeSinceLevelLoad => (float)_level;
@@ -39,17 +38,16 @@ namespace UnityEngine
         public static int width = 2048, height = 1536;
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Moved, Stationary, Ended }
 
     public struct Touch
     {
         public int fingerId;
-        public Vector2 position;
         public TouchPhase phase;
     }
 
     // One finger. A phase set by the host holds for the next frame; then Began and Moved become
-    // Stationary, and an Ended or Canceled touch is lifted.
+    // Stationary, and an Ended touch is lifted.
     public static class Input
     {
         static Touch? _touch;
@@ -58,11 +56,10 @@ namespace UnityEngine
         public static Touch GetTouch(int index) => _touch.Value;
         public static bool GetMouseButtonDown(int button) => button == 0 && _touch?.phase == TouchPhase.Began;
         public static bool GetMouseButtonUp(int button) => button == 0 && _touch?.phase >= TouchPhase.Ended;
-        public static bool GetMouseButton(int button) => button == 0 && _touch?.phase < TouchPhase.Ended;
 
         public static void SetTouch(Vector2 screenPos, TouchPhase phase)
         {
-            _touch = new Touch { position = screenPos, phase = phase };
+            _touch = new Touch { phase = phase };
             mousePosition = screenPos;
         }
 
@@ -71,7 +68,7 @@ namespace UnityEngine
         internal static void EndFrame()
         {
             if (_touch is Touch t)
-                _touch = t.phase >= TouchPhase.Ended ? (Touch?)null : new Touch { position = t.position, phase = TouchPhase.Stationary };
+                _touch = t.phase >= TouchPhase.Ended ? (Touch?)null : new Touch { phase = TouchPhase.Stationary };
         }
     }
 

@@ -15,9 +15,8 @@ namespace UnityEngine
         internal Transform() { }
 
         public Vector3 localPosition { get => _pos; set => _pos = value; }
-        public Quaternion localRotation { get => _rot; set => _rot = value; }
+        public Quaternion localRotation { set => _rot = value; }
         public Vector3 localScale { get => _scale; set => _scale = value; }
-        public Vector3 localEulerAngles { get => _rot.eulerAngles; set => _rot = Quaternion.Euler(value); }
 
         public Vector3 position
         {
@@ -31,7 +30,7 @@ namespace UnityEngine
             set => _rot = _parent == null ? value : Quaternion.Inverse(_parent.rotation) * value;
         }
 
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+        public Vector3 eulerAngles => rotation.eulerAngles;
         public Vector3 lossyScale => _parent == null ? _scale : Vector3.Scale(_parent.lossyScale, _scale);
 
         public Vector3 TransformPoint(Vector3 p)
@@ -49,9 +48,7 @@ namespace UnityEngine
         static float Div(float a, float b) => b == 0 ? 0 : a / b;
         static Vector3 Div(Vector3 a, Vector3 b) => new Vector3(Div(a.x, b.x), Div(a.y, b.y), Div(a.z, b.z));
 
-        public Transform parent { get => _parent; set => SetParent(value); }
-        public int childCount => _children.Count;
-        public Transform GetChild(int index) => _children[index];
+        public Transform parent => _parent;
         public IEnumerator GetEnumerator() => _children.ToArray().GetEnumerator();
 
         public Transform Find(string path)

@@ -8,7 +8,6 @@ namespace UnityEngine
     public sealed class CanvasGroup : Behaviour
     {
         public float alpha = 1;
-        public bool interactable = true, blocksRaycasts = true;
     }
 }
 
@@ -22,21 +21,18 @@ namespace UnityEngine.UI
         public RectTransform rectTransform => transform as RectTransform;
     }
 
-    public class MaskableGraphic : Graphic { }
-
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
         public Sprite sprite;
         public float fillAmount = 1;
     }
 
-    public class Text : MaskableGraphic
+    public class Text : Graphic
     {
         public string text = "";
-        public int fontSize = 14;
 
-        // No font: about half the font size per character.
-        public float preferredWidth => (text ?? "").Length * fontSize * 0.5f;
+        // No font: about half the font size (14) per character.
+        public float preferredWidth => (text ?? "").Length * 14 * 0.5f;
     }
 
     public struct ColorBlock
@@ -49,14 +45,6 @@ namespace UnityEngine.UI
         public bool interactable = true;
         public ColorBlock colors = new ColorBlock { normalColor = Color.white };
 
-        // Also off inside a CanvasGroup that is not interactable.
-        public bool IsInteractable()
-        {
-            for (var t = transform; t != null; t = t.parent)
-                if (t.GetComponent<CanvasGroup>() is CanvasGroup g && g.enabled && !g.interactable) return false;
-            return interactable;
-        }
-
         public void OnPointerDown(PointerEventData eventData) { }
         public void OnPointerUp(PointerEventData eventData) { }
     }
@@ -66,11 +54,11 @@ namespace UnityEngine.UI
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
 
         [SerializeField] ButtonClickedEvent _onClick = new ButtonClickedEvent();
-        public ButtonClickedEvent onClick { get => _onClick; set => _onClick = value; }
+        public ButtonClickedEvent onClick => _onClick;
 
         public void OnPointerClick(PointerEventData eventData)
         {
-            if (IsInteractable()) _onClick.Invoke();
+            if (interactable) _onClick.Invoke();
         }
     }
 
@@ -82,9 +70,8 @@ namespace UnityEngine.UI
         [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
 
         public RectTransform content;
-        public bool horizontal = true, vertical = true;
         [SerializeField] ScrollRectEvent _onValueChanged = new ScrollRectEvent();
-        public ScrollRectEvent onValueChanged { get => _onValueChanged; set => _onValueChanged = value; }
+        public ScrollRectEvent onValueChanged => _onValueChanged;
         Vector2 _last;
 
         public void StopMovement() { }
