@@ -82,6 +82,14 @@ public static partial class Host
                     foreach (var kv in Prefs()) Print(kv.Key + " = " + kv.Value);
                     break;
                 case "seed": UnityEngine.Random.InitState(int.Parse(a[1])); break;
+                case "drag":
+                    var d = Find(a[1], false);
+                    if (d == null) Print("no active object " + a[1]); else Drag(d, F(a[2]), F(a[3]));
+                    break;
+                case "pos":
+                    var r = Find(a[1], false)?.GetComponent<RectTransform>();
+                    Print(r == null ? "no active object " + a[1] : a[1] + ": " + r.anchoredPosition.x.ToString(CultureInfo.InvariantCulture) + " " + r.anchoredPosition.y.ToString(CultureInfo.InvariantCulture));
+                    break;
                 default: Print("unknown command: " + a[0]); break;
             }
         }
@@ -103,6 +111,20 @@ public static partial class Host
         Input.SetTouch(p, TouchPhase.Ended);
         Player.Step();
         Input.ClearTouch();
+    }
+
+    /// A press on a UI object, moved dx UI units over seconds of frames, then released.
+    static void Drag(GameObject go, float dx, float seconds)
+    {
+        EventSystem.Press(go);
+        int n = Mathf.Max(1, Mathf.RoundToInt(seconds / Player.frameTime));
+        for (int i = 0; i < n; i++)
+        {
+            if (dx != 0) EventSystem.Drag(go, new Vector2(dx / n, 0));
+            Player.Step();
+        }
+        EventSystem.Release(go, dx == 0);
+        Player.Step();
     }
 
     /// The active object of that name ("name#2": the second one); for a shot, failing that, the

@@ -44,6 +44,7 @@ public class UpgradeView : MonoBehaviour {
 
 	}
 	public void onValChange(Vector2 val){
+		_curVal = val.x;
 		before.SetActive (val.x < 0.1f ? false : true);
 		next.SetActive (val.x > 0.9f ? false : true);
 	}

@@ -2,13 +2,13 @@
 // Host API (for the host program and tests; game code does not use it):
 //   Player.Step()                 one frame of Player.frameTime (default 1/30 s)
 //   Player.Run(seconds)           frames until that much unscaled time has passed
-//   Player.onFrameEnd             after each frame's Starts, Updates and coroutines
+//   Player.onFrameEnd             after each frame's Starts, Updates, LateUpdates and coroutines
 //   Player.Reset() / onReset      destroy every object and asset, clear Input, Time, PlayerPrefs
 //                                 (memory only, file detached), Resources, Social; then raise onReset
 //   Player.log                    receives Debug.Log*/print lines and script exceptions
 //   Player.Build(build)           objects made inside get Awake, then OnEnable, once build returns
 //   SceneManager.Register(name, build); Resources.Register(path, asset); Resources.folder
-//   Input.SetTouch(pos, phase) / ClearTouch(); EventSystem.Click(go)
+//   Input.SetTouch(pos, phase) / ClearTouch(); EventSystem.Click/Press/Drag/Release(go)
 //   animator.AddClip(state, length, endEvent); PlayerPrefs.file; Screen.width/height;
 //   AudioClip.Create(name, length)
 using System;
@@ -44,6 +44,8 @@ namespace UnityEngine
             foreach (var b in comps)
                 if (b._onEnabled && b._started && !b._destroyed) Send(b, "Update");
             RunCoroutines(false);
+            foreach (var b in comps)
+                if (b._onEnabled && b._started && !b._destroyed) Send(b, "LateUpdate");
             RunCoroutines(true);
             try { onFrameEnd?.Invoke(); }
             catch (Exception e) { log(e.ToString()); }

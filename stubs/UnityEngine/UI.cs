@@ -62,10 +62,10 @@ namespace UnityEngine.UI
         }
     }
 
-    // No dragging or inertia: onValueChanged reports, once a frame, a move of the content by
-    // anyone (a tween, the host), with the normalized position.
+    // The content follows a drag, with no inertia or bounds: onValueChanged reports, once a frame,
+    // a move of the content by anyone (a drag, a tween), with the normalized position.
     [RequireComponent(typeof(RectTransform))]
-    public class ScrollRect : MonoBehaviour
+    public class ScrollRect : MonoBehaviour, IDragHandler
     {
         [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
 
@@ -76,7 +76,9 @@ namespace UnityEngine.UI
 
         public void StopMovement() { }
 
-        void Update()
+        public void OnDrag(PointerEventData eventData) { content.anchoredPosition += eventData.delta; }
+
+        void LateUpdate()
         {
             if (content == null || content.anchoredPosition == _last) return;
             _last = content.anchoredPosition;

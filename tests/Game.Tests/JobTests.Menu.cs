@@ -46,10 +46,9 @@ public partial class JobTests
         Assert.Equal("0/2", Txt("UpgradeLevel"));
         Assert.Equal("5s", Txt("UpgradeVal"));
         Assert.Equal("100", Txt("UpgradePrice"));
-        // the arrows scroll the units
+        // the next arrow, held, scrolls the units; released, the arrows show for where they stand
         Assert.False(Shown("UpgradePrev"));
-        for (int i = 0; i < 5; i++) Play.Do("click UpgradeNext", "wait 0.1");
-        Assert.True(Host.Find("UpgradeRoot").GetComponent<RectTransform>().anchoredPosition.x < -100);
+        Assert.Contains("UpgradeRoot: -426.6", Play.Do("drag UpgradeNext 0 0.5", "pos UpgradeRoot"));
         Assert.True(Shown("UpgradePrev"));
         // buying a level with coins
         Play.Do("click UpgradeBuy");
@@ -61,7 +60,7 @@ public partial class JobTests
         Assert.Equal("1/2", Txt("UpgradeLevel#2"));
         Assert.Equal("1", Pref("Loading"));
         // the bought load time (1 s) is used in play
-        Play.Do("scene level", "wait 1", "tap 5 760", "tap 5 760", "click LoadBtn", "wait 1.1");
+        Play.Do("scene gas", "wait 1", "tap 5 760", "tap 5 760", "click LoadBtn", "wait 1.1");
         Assert.Equal(6, Bullets);
     }
 
@@ -187,13 +186,8 @@ public partial class JobTests
     public void Job20_PagedScroll()
     {
         Play.Boot();
-        var content = Host.Find("LevelContent").GetComponent<RectTransform>();
-        // a drag released between pages 1 and 2, nearer 1
-        content.anchoredPosition = new Vector2(-400, 0);
-        Play.Do("wait 0.1", "click LevelScroll", "wait 1");
-        Assert.Equal(-300, content.anchoredPosition.x, 1);
-        content.anchoredPosition = new Vector2(-480, 0);
-        Play.Do("wait 0.1", "click LevelScroll", "wait 1");
-        Assert.Equal(-600, content.anchoredPosition.x, 1);
+        // a drag released between pages 1 and 2, nearer 2, then dragged back nearer 1
+        Assert.EndsWith("LevelContent: -600 0", Play.Do("drag LevelScroll -460 0.5", "wait 1", "pos LevelContent").Trim());
+        Assert.EndsWith("LevelContent: -300 0", Play.Do("drag LevelScroll 220 0.5", "wait 1", "pos LevelContent").Trim());
     }
 }
