@@ -156,12 +156,12 @@ public static partial class Host
         return b;
     }
 
-    /// The scripted level: soldier lists (a guide, a caller, a hostage; a time limit under fog;
-    /// breakables), saves, a drama, a conversation, guides, rain and the end.
+    /// The scripted level, a guide level: soldier lists (a guide, a caller, a hostage; a time limit
+    /// under fog; breakables), saves, a drama, a conversation, guides, rain and the end.
     static void LevelScene()
     {
         var seq = GameScene();
-        Controller("level1");
+        Controller("level1").isGuideLevel = true;
         var l1 = List("list1", 0);
         var a = Enemy("enemyA", l1, -2, 1, 0);
         Guide(a.gameObject, global::Guide.GuideType.TapMonster, "text0");
@@ -208,8 +208,11 @@ public static partial class Host
         Step(seq, Action.operationType.movement, 1.5f, 6, l2).isUseFog = true;
         Step(seq, Action.operationType.conversition).dramaOrCoversition = talk.transform;
         Step(seq, Action.operationType.save);
+        var load = Step(seq, Action.operationType.movement, 1.5f, 7.5f);
+        load.trigger = Trigger("loadGuide", (global::Guide.GuideType.LoadBullet, "text1"));
+        load.triggerParam = 1;
         var gun = Step(seq, Action.operationType.movement, 1.5f, 9);
-        gun.trigger = Trigger("gunGuide", (global::Guide.GuideType.LoadBullet, "text1"), (global::Guide.GuideType.ChangeGun, "text3"));
+        gun.trigger = Trigger("gunGuide", (global::Guide.GuideType.ChangeGun, "text3"));
         gun.triggerParam = 1;
         Step(seq, Action.operationType.movement, 1.5f, 12, l3);
         Step(seq, Action.operationType.pause, 1);

@@ -21,8 +21,8 @@ public partial class JobTests
         new[] { "click HotZone", "wait 1.5", "click HotZone" },
         // the drama, then list2 under fog with a time limit (its guide closes itself)
         new[] { "wait 8", "shoot enemyC", "shoot enemyD" },
-        // the conversation, the change-gun guide, then list3: enemyE's analysis shows
-        new[] { "wait 1", "click TalkNext", "click TalkNext", "wait 2.5", "click HotZone", "wait 2" },
+        // the conversation, the load guide (its tap reloads), the change-gun guide, then list3: enemyE's analysis shows
+        new[] { "wait 1", "click TalkNext", "click TalkNext", "wait 2.5", "click HotZone", "wait 1.6", "click HotZone", "wait 2" },
         // and is closed
         new[] { "click AnalyseClose" },
     };
@@ -94,8 +94,8 @@ public partial class JobTests
         Level(6);
         // the machine gun (effectPhase 1) fires every effectGap while the touch is held
         Assert.Equal(1, G.curGunSetting.id);
-        int mg = Bullets;
-        Assert.Equal("<size=30>" + mg + "</size><color=#ffffff88>/90</color>", Txt("BulletNum"));
+        int mg = Bullets, remain = G.gunData[1].bulletRemain;
+        Assert.Equal("<size=30>" + mg + "</size><color=#ffffff88>/" + remain + "</color>", Txt("BulletNum"));
         Play.Do("hold 5 760 1");
         Assert.InRange(mg - Bullets, 6, 8);
         mg = Bullets;
@@ -116,7 +116,7 @@ public partial class JobTests
         Assert.Equal(1 / 1.5f, G.mainUI.loadAni.speed, 3);
         Play.Do("wait 1.6");
         Assert.Equal(30, Bullets);
-        Assert.Equal(90 - (30 - mg), G.gunData[1].bulletRemain);
+        Assert.Equal(remain - (30 - mg), G.gunData[1].bulletRemain);
         // bullet time: time slows and the bar drains until a second press
         Play.Do("click SlowBtn", "wait 1");
         Assert.Equal(0.3f, Time.timeScale, 3);
@@ -129,8 +129,9 @@ public partial class JobTests
     public void Job04_DeathAndRewind()
     {
         Play.Boot();
-        Level(6);
+        Level(4);
         int atSave = Bullets;
+        Level(6, 4);
         var crate = Get<BreakableItem>("crate");
         var e = Get<Soldier>("enemyE");
         Play.Do("shoot crate", "click LoadBtn", "wait 9");
@@ -146,7 +147,7 @@ public partial class JobTests
         Assert.Equal((count - 1).ToString(), Txt("RewindCount"));
         // paying coins rewinds to the last save: the crate stands, the ammo is as it was, play resumes
         int coins = G.setting.onGetCoin(300);
-        Play.Do("click RewindUseCoin", "wait 4");
+        Play.Do("click RewindUseCoin", "wait 7");
         Assert.Equal(coins - 100, G.setting.myCoin);
         Assert.Equal(GameManager.GameStatus.playing, G.curStatus);
         Assert.Equal(atSave, Bullets);
@@ -158,7 +159,7 @@ public partial class JobTests
         // a second death costs twice as much; a watched video rewinds as well
         Play.Do("wait 9");
         Assert.Equal("200", Txt("RewindCost"));
-        Play.Do("wait 2", "click RewindVideo", "wait 1.2", "click RewindPlay", "wait 4");
+        Play.Do("wait 2", "click RewindVideo", "wait 1.2", "click RewindPlay", "wait 7");
         Assert.Equal(GameManager.GameStatus.playing, G.curStatus);
         Assert.Equal(coins - 100, G.setting.myCoin);
         // a third death, left to count down: the FailView and its buttons
@@ -238,8 +239,13 @@ public partial class JobTests
         Play.Do("wait 3");
         Assert.False(Shown("GuideMask"));
         Assert.Equal(1f, Time.timeScale);
-        // the load guide is skipped (its button shows already); the change-gun guide shows and resumes
+        // the load guide: its tap reloads and resumes; then the change-gun guide shows and resumes
         Play.Do("shoot enemyC", "shoot enemyD", "wait 1", "click TalkSkip", "wait 2");
+        Assert.Equal("Tap here to reload.", Txt("GuideTxt"));
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal(2, Bullets);
+        Play.Do("click HotZone", "wait 1.6");
+        Assert.Equal(6, Bullets);
         Assert.Equal("Tap here to change your gun.", Txt("GuideTxt"));
         Assert.Equal(0f, Time.timeScale);
         Play.Do("click HotZone");
