@@ -242,7 +242,8 @@ public class GameManager : ITimerEvent {
 		}
 	}
 
-	/// Costs one bullet; an empty clip only blinks the warning.
+	/// Costs one bullet; an empty clip only blinks the warning. With Auto reload bought, the last
+	/// bullet starts the reload as the load button does.
 	bool fire() {
 		if (curStatus != GameStatus.playing) {
 			return false;
@@ -256,6 +257,9 @@ public class GameManager : ITimerEvent {
 		audioController.play(setting.shootAudio);
 		mainUI.onFire();
 		showBullet(true);
+		if (d.bulletNum == 0 && UpgradesSetting.instance.getCurVal(UpgradesData.UpgradeType.AutoLoad) > 0) {
+			onClickLoad();
+		}
 		return true;
 	}
 

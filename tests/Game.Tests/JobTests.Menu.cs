@@ -59,8 +59,15 @@ public partial class JobTests
         Play.Do("click UpgradeBuy#2");
         Assert.Equal("1/2", Txt("UpgradeLevel#2"));
         Assert.Equal("1", Pref("Loading"));
-        // the bought load time (1 s) is used in play
-        Play.Do("scene gas", "wait 1", "tap 5 760", "tap 5 760", "click LoadBtn", "wait 1.1");
+        Play.Do("click UpgradeBuy#4");
+        Assert.Equal(0, G.setting.myCoin);
+        // in play: the last bullet starts the reload by itself, which takes the bought load time (1 s)
+        Play.Do("scene gas", "wait 1");
+        for (int i = 0; i < 6; i++) Play.Do("tap 5 760");
+        Assert.Equal(0, Bullets);
+        Play.Do("wait 0.9");
+        Assert.Equal(0, Bullets);
+        Play.Do("wait 0.2");
         Assert.Equal(6, Bullets);
     }
 
