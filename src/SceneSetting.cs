@@ -334,6 +334,7 @@ public class SceneSetting : MonoBehaviour
         else
         {
             _curLevelIdx = nextLevelIdx;
+            _curSceneSetting = _levelAndData[_curLevel][nextLevelIdx];
             return _levelAndData[_curLevel][nextLevelIdx].sceneName;
         }
     }

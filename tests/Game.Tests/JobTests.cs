@@ -83,6 +83,7 @@ public partial class JobTests
         Assert.Equal("1", Pref("lastEasyLevel"));
         Play.Do("click SuccessNext");
         Assert.Equal("gas", AppLoaderModule.instance.sceneToLoad);
+        Assert.Same(SceneSetting.instance.easyList[1], SceneSetting.instance.curSceneSetting); // paid from its own split
     }
 
     [Fact]
