@@ -73,8 +73,7 @@ public class RewindView : MonoBehaviour
         if (!_touchable)
             return;
 
-        // The coin-change callback is cleared only here. Leaving through back or play keeps it
-        // pointing at this view.
+        // The coin-change callback is let go whenever the view hides: here, on back and on play.
         GameManager.instance.setting.onCoinChange = null;
         StopAllCoroutines();
         GameManager.instance.onFail();
@@ -87,6 +86,7 @@ public class RewindView : MonoBehaviour
         if (!_touchable)
             return;
 
+        GameManager.instance.setting.onCoinChange = null;
         StopAllCoroutines();
         GameManager.instance.onClickBack();
         gameObject.SetActive(false);
@@ -202,6 +202,7 @@ public class RewindView : MonoBehaviour
         if (!_touchable)
             return;
 
+        GameManager.instance.setting.onCoinChange = null;
         StopAllCoroutines();
         gameObject.SetActive(false);
         GameManager.instance.onClickBack();

@@ -125,7 +125,8 @@ public class GameManagerTests
         // The list made current again stands, and killing its enemy ends it.
         Play.Do("wait 1");
         var enemyI = Host.Find("enemyI").GetComponent<Soldier>();
-        Play.Do("shoot enemyI");
+        // Its coins reach no callback left behind by the hidden RewindView.
+        Assert.DoesNotContain("Error", Play.Do("shoot enemyI"));
         Assert.True(enemyI.isDead);
         Assert.Equal(4, gm.actionSequence.actionIdx);
     }
