@@ -196,18 +196,12 @@ public class GameManager : ITimerEvent {
 		Time.timeScale = 0;
 		TimerManager.instance.paused = true;
 		actionSequence.pause();
-		if (_supply != null) {
-			_supply.pauseAll();
-		}
 	}
 
 	public void resume() {
 		Time.timeScale = _slowing ? SLOW_SCALE : 1;
 		TimerManager.instance.paused = false;
 		actionSequence.resume();
-		if (_supply != null) {
-			_supply.resumeAll();
-		}
 	}
 
 	// ---- shooting ----

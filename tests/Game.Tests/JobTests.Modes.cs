@@ -79,12 +79,15 @@ public partial class JobTests
         // the first crate's guide, then the gas bar's guide
         for (int i = 0; i < 20 && !Shown("GuideMask"); i++) Play.Do("wait 0.5");
         Assert.Equal("Shoot the crate to get fuel.", Txt("GuideTxt"));
+        var crate = Get<SupplyFloatItem>("supply"); // shown under the guide
         Play.Do("click HotZone");
         Assert.Equal(20, gas.val, 1);
         Assert.Equal("This is your fuel. When it runs out, you die.", Txt("GuideTxt"));
         Play.Do("click HotZone");
         Assert.Equal(1f, Time.timeScale);
         Assert.Equal("1", Pref("guideSupply"));
+        Play.Do("wait 1");
+        Assert.False(crate.gameObject.activeSelf); // despawned after its flash
         // more crates fall; a shot one refills the fuel
         Play.Do("wait 5");
         for (int i = 0; i < 20 && Host.Find("supply", true) == null; i++) Play.Do("wait 0.5");
