@@ -15,7 +15,8 @@ public static partial class Host
         SceneManager.Register("random", RandomScene);
     }
 
-    /// The menu: level pages, coin shop, upgrades, guns, sound, Game Center and the gift box.
+    /// The menu: level pages, coin shop, upgrades, guns, sound, Game Center, the gift box and the
+    /// random mode.
     static void Openning()
     {
         Add<SpawnPool>("game", null);
@@ -54,6 +55,7 @@ public static partial class Host
         menu.box.openAni = Add<Animator>(menu.box.gameObject);
         menu.box.openAni.AddClip("jump", 1, "onPlayEnd");
         Btn("GiftBtn", root, menu.box, "show", 400, 330, "Gift");
+        menu.randomBtn = Btn("RandomBtn", root, menu, "onClickRandom", 400, -250, "Random").gameObject;
         Boxes(root);
     }
 

@@ -150,6 +150,7 @@ public partial class JobTests
         WaitScene("level");
         Assert.Equal(100, bar.val);
         Assert.NotNull(G.actionSequence);
+        Assert.Null(G.setting.onCoinChange); // the menu let go of its coin counter
     }
 
     [Fact]
@@ -166,6 +167,7 @@ public partial class JobTests
         Play.Do("click easy1", "click normal0", "wait 0.1");
         Assert.Equal("openning", SceneManager.GetActiveScene().name);
         Assert.False(SceneSetting.instance.randomOpened);
+        Assert.False(Shown("RandomBtn"));
         // easy0 opens easy1; easy1, the last before the hidden level, opens it, the normal list and the random mode
         Play.Do("click easy0");
         WaitScene("level");
@@ -183,6 +185,12 @@ public partial class JobTests
         Assert.Equal("1", Pref("randomOpen"));
         Assert.True(SceneSetting.instance.randomOpened);
         Play.Do("click SuccessNext");
+        WaitScene("openning");
+        // the random mode's button starts a random scene, paid from its own SceneUnit
+        Play.Do("click RandomBtn");
+        WaitScene("random");
+        Assert.Same(SceneSetting.instance.hardList[1], SceneSetting.instance.curSceneSetting);
+        Play.Do("click PauseBtn", "click PauseHome");
         WaitScene("openning");
         Play.Do("click normal0");
         WaitScene("level");

@@ -12,7 +12,9 @@ static class Play
 {
     public static string Boot()
     {
-        // A new process would start with no singletons: drop the ones the last test left.
+        // A new process would start with no objects and no singletons: end the last test's scene
+        // (its OnDestroy still sees its singletons), then drop the singletons it left.
+        UnityEngine.Player.Reset();
         foreach (var t in typeof(GameManager).Assembly.GetTypes())
             foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                 if (f.FieldType == t && !f.IsInitOnly && !f.IsLiteral) f.SetValue(null, null);
