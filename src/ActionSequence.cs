@@ -360,6 +360,8 @@ public class ActionSequence : MonoBehaviour
             }
             else curMax = (int)System.Math.Round(_group.basicAmount * rawValue);
             if (d.maxNum > 0 && curMax > d.maxNum) curMax = d.maxNum;
+            // Rounded shares never take more than the amount still left.
+            if (curMax > _group.basicAmount - _curListSoldierCount) curMax = _group.basicAmount - _curListSoldierCount;
             startIndex = UnityEngine.Random.Range(0, d.bornPoint.Length);
             for (int i = 0; i < curMax; i++)
             {
@@ -382,7 +384,7 @@ public class ActionSequence : MonoBehaviour
                     soldierData = tf.GetComponent<SoldierData>();
                     if (soldierData == null)
                     {
-                        tf.gameObject.AddComponent<SoldierData>();
+                        soldierData = tf.gameObject.AddComponent<SoldierData>();
                     }
                     soldier.roleData = soldierData;
                     if (soldier is RandomBoss)
@@ -505,6 +507,10 @@ public class ActionSequence : MonoBehaviour
                     if (foundLoop) break;
                     nextMovement(tf, ref rp, action, d, ref moveCount, ref attackGap, ref curs);
                 }
+                // A pooled soldier's older, longer list loses the steps this path did not write
+                // (a found loop's loopEnd stands at curs).
+                if (foundLoop) curs++;
+                action._actionList.RemoveRange(curs, action._actionList.Count - curs);
             }
         }
     }
@@ -586,7 +592,7 @@ public class ActionSequence : MonoBehaviour
                 soldierData = tf.GetComponent<SoldierData>();
                 if (soldierData == null)
                 {
-                    tf.gameObject.AddComponent<SoldierData>();
+                    soldierData = tf.gameObject.AddComponent<SoldierData>();
                 }
                 soldier.roleData = soldierData;
                 if (soldier is RandomBoss)
@@ -687,6 +693,10 @@ public class ActionSequence : MonoBehaviour
                 if (foundLoop) break;
                 nextMovement(tf, ref rp, action, d, ref moveCount, ref attackGap, ref curs);
             }
+            // A pooled soldier's older, longer list loses the steps this path did not write (a
+            // found loop's loopEnd stands at curs).
+            if (foundLoop) curs++;
+            action._actionList.RemoveRange(curs, action._actionList.Count - curs);
             // A null trigger sets each freshly spawned soldier going straight away.
             soldier.trigger(null);
         }
@@ -710,7 +720,8 @@ public class ActionSequence : MonoBehaviour
             rawValue = UnityEngine.Random.Range(d.rate.x, d.rate.y);
             d.maxNum = (int)System.Math.Round(_group.basicAmount * rawValue);
             d.curNum = 0;
-            _group.soldierToCreate.Add(d);
+            // An entry whose quota rounds to zero is never drawn.
+            if (d.maxNum > 0) _group.soldierToCreate.Add(d);
         }
     }
 

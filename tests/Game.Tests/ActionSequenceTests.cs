@@ -62,4 +62,67 @@ public class ActionSequenceTests
         Assert.Equal(GameManager.GameStatus.playing, gm.curStatus);
         Assert.Equal(5, gm.actionSequence.actionIdx);
     }
+
+    /// Gives a soldier's plan steps that no path writes (a 99 s pause), as an earlier life may leave.
+    static void AddStaleSteps(Soldier s)
+    {
+        var plan = s.GetComponent<SoldierActionSequence>()._actionList;
+        for (int i = 0; i < 40; i++) plan.Add(new SoldierAction(s.transform) { type = SoldierAction.operationType.pause, duration = 99 });
+    }
+
+    static bool HasStaleSteps(Transform list) =>
+        list.GetComponentsInChildren<Soldier>().Any(s => s.GetComponent<SoldierActionSequence>()._actionList.Any(a => a.type == SoldierAction.operationType.pause && a.duration == 99));
+
+    static RandomSoldierActionData AddShare(Transform group, string name, float rate, RandomSoldierActionData like)
+    {
+        var s = new GameObject(name).AddComponent<RandomSoldierActionData>();
+        s.transform.SetParent(group, false);
+        s.rate = new Vector2(rate, rate);
+        s.bornPoint = like.bornPoint;
+        s.soldierData = like.soldierData;
+        return s;
+    }
+
+    [Fact]
+    public void RoundedSharesStopAtTheAmountAZeroQuotaSpawnsNoneAndAReusedSoldierKeepsNoStepOfItsLastLife()
+    {
+        Play.Boot();
+        Play.Do("seed 6");
+        SceneManager.LoadScene("random");
+        Transform normal = Host.Find("normalGroup").transform, inst = Host.Find("instantGroup").transform;
+        // The normal group (3): shares of 0.5 and 0.5 round to 2 and 2; the last share takes the rest.
+        var share = normal.GetComponentInChildren<RandomSoldierActionData>();
+        share.rate = new Vector2(0.5f, 0.5f);
+        AddShare(normal, "halfShare", 0.5f, share);
+        AddShare(normal, "restShare", 0, share);
+        // The instant group (4): the look kind's share of 0 rounds to a quota of 0.
+        Host.Find("lookShare").GetComponent<RandomSoldierActionData>().rate = Vector2.zero;
+        // An enemy back in the pool with a longer plan than any path.
+        var old = gm.gamePool.Spawn(share.soldierData.solderPrefab).GetComponent<Soldier>();
+        AddStaleSteps(old);
+        gm.gamePool.Despawn(old.transform);
+        Assert.DoesNotContain("Exception", Play.Do("wait 0.1"));
+        Assert.Equal(normal, gm.curSoldierList);
+        var spawned = normal.GetComponentsInChildren<Soldier>();
+        Assert.Equal(3, spawned.Length);
+        Assert.Contains(old, spawned);
+        Assert.False(HasStaleSteps(normal));
+        // A prefab without SoldierData gets one, and the soldier keeps it.
+        Assert.All(spawned, s => Assert.Same(s.GetComponent<SoldierData>(), s.roleData));
+        // They go back to the pool with stale steps; the instant group reuses them, with no look kind.
+        foreach (var s in spawned) AddStaleSteps(s);
+        for (int i = 0; i < 60 && gm.curSoldierList == normal; i++)
+            if (KillOne() == null) Play.Do("wait 0.2");
+        Assert.Equal(inst, gm.curSoldierList);
+        Assert.Contains(Alive(inst), spawned.Contains);
+        int kills = 0;
+        for (int i = 0; i < 80 && gm.curSoldierList == inst && gm.actionSequence.actionIdx == 3; i++)
+        {
+            Assert.False(HasStaleSteps(inst));
+            var s = KillOne();
+            if (s == null) Play.Do("wait 0.2");
+            else { kills++; Assert.Null(s.datas); }
+        }
+        Assert.Equal(2, kills);
+    }
 }
