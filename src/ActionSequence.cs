@@ -849,7 +849,7 @@ public class ActionSequence : MonoBehaviour
 
     /// <summary>
     /// Rewinds actions in reverse until a save point or the start of the list. Drama, talk and end
-    /// actions are stepped over with no tween and nothing chained.
+    /// actions are stepped over at once, their triggers left alone as forward play leaves them.
     /// </summary>
     void playBackwards()
     {
@@ -881,6 +881,9 @@ public class ActionSequence : MonoBehaviour
                 // on the action after it.
                 _actionIdx+=2;
                 GameManager.instance.cameraPlayBackComplete();
+                return;
+            default:
+                playBackwards();
                 return;
         }
         if (a.trigger != null)

@@ -178,6 +178,25 @@ public partial class JobTests
     }
 
     [Fact]
+    public void ARewindGoesBackPastAConversationToTheSaveBeforeIt()
+    {
+        Play.Boot();
+        Level(1);
+        // the level without the save after its conversation
+        Assert.Equal(Action.operationType.save, G.actionSequence._actionList[7].type);
+        G.actionSequence._actionList.RemoveAt(7);
+        Level(6, 1);
+        Play.Do("shoot crate", "click LoadBtn", "wait 9");
+        Assert.Equal(GameManager.GameStatus.stop, G.curStatus);
+        G.setting.onGetCoin(300);
+        Play.Do("wait 2", "click RewindUseCoin", "wait 7");
+        // back past the conversation to the save after the drama: play goes on to list2, which stands again
+        Assert.Equal(GameManager.GameStatus.playing, G.curStatus);
+        Assert.Equal("list2", G.curSoldierList.name);
+        Assert.False(Get<Soldier>("enemyC").isDead);
+    }
+
+    [Fact]
     public void Job05_DramaAndConversation()
     {
         Play.Boot();
