@@ -187,6 +187,9 @@ public class RewindView : MonoBehaviour
 
     public void onClickCoin()
     {
+        if (!_touchable)
+            return;
+
         coinView.show();
         stopCounting();
     }

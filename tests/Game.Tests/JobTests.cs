@@ -157,10 +157,13 @@ public partial class JobTests
         Assert.Equal(1, crate.hp);
         Assert.True(crate.GetComponent<Collider>().enabled);
         Assert.False(e.isDead);
-        // a second death costs twice as much; a watched video rewinds as well
-        Play.Do("wait 9");
+        // a second death costs twice as much; the coin button does nothing while the view slides in
+        for (int i = 0; i < 100 && !Shown("RewindView"); i++) Play.Do("wait 0.1");
+        Play.Do("click RewindCoin", "click CoinShopClose", "wait 4.5");
+        Assert.False(Shown("FailView"));
         Assert.Equal("200", Txt("RewindCost"));
-        Play.Do("wait 2", "click RewindVideo", "wait 1.2", "click RewindPlay", "wait 7");
+        // a watched video rewinds as well
+        Play.Do("click RewindVideo", "wait 1.2", "click RewindPlay", "wait 7");
         Assert.Equal(GameManager.GameStatus.playing, G.curStatus);
         Assert.Equal(coins - 100, G.setting.myCoin);
         // a third death, left to count down: the FailView and its buttons
