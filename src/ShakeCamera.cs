@@ -8,6 +8,7 @@ public class ShakeCamera : MonoBehaviour, ITimerEvent
     public float ShakeDelta = 0.3f;
     public Vector3 initPosition;
     private float timeSinceStart;
+    private bool _shaking;
 
     /// <summary>
     /// Called by TimerManager while registered; it resets the position and unregisters once
@@ -17,8 +18,8 @@ public class ShakeCamera : MonoBehaviour, ITimerEvent
     {
         if (Time.timeSinceLevelLoad - timeSinceStart < ShakeTime)
         {
-            transform.position = new Vector3(initPosition.x - ShakeDelta + 30 * UnityEngine.Random.value,
-                initPosition.y - ShakeDelta + 30 * UnityEngine.Random.value, go.position.z);
+            transform.position = new Vector3(initPosition.x - ShakeDelta + 2 * ShakeDelta * UnityEngine.Random.value,
+                initPosition.y - ShakeDelta + 2 * ShakeDelta * UnityEngine.Random.value, go.position.z);
         }
         else
         {
@@ -27,12 +28,17 @@ public class ShakeCamera : MonoBehaviour, ITimerEvent
     }
 
     /// <summary>
-    /// Captures the resting position before shaking so stopShaking can restore it.
+    /// Captures the resting position before shaking so stopShaking can restore it; a shake started
+    /// while one runs keeps the resting position already captured.
     /// </summary>
     public void startShaking(float time)
     {
         go = transform;
-        initPosition = go.position;
+        if (!_shaking)
+        {
+            initPosition = go.position;
+        }
+        _shaking = true;
         ShakeTime = time;
         timeSinceStart = Time.timeSinceLevelLoad;
         TimerManager.instance.addEventListeners(this);
@@ -41,6 +47,7 @@ public class ShakeCamera : MonoBehaviour, ITimerEvent
     public void stopShaking()
     {
         go.position = initPosition;
+        _shaking = false;
         TimerManager.instance.removeEventListeners(this);
     }
 }

@@ -295,10 +295,15 @@ public partial class JobTests
         Assert.Equal(10, Bullets);
         // the barrel's explosion hurts the soldiers, breaks crate2 and shakes the camera
         var shake = Camera.main.GetComponent<ShakeCamera>();
+        Vector3 rest = Camera.main.transform.position;
         Play.Do("shoot barrel", "wait 0.2");
         Assert.True(e.isDead && f.isDead);
         Assert.True(crate2.hp <= 0);
         Assert.NotEqual(shake.initPosition, Camera.main.transform.position);
+        // within ShakeDelta of where it stood; a second shake meanwhile keeps that rest
+        Assert.InRange(CamX, rest.x - shake.ShakeDelta, rest.x + shake.ShakeDelta);
+        shake.startShaking(0.5f);
+        Assert.Equal(rest, shake.initPosition);
     }
 
     [Fact]
