@@ -316,6 +316,7 @@ public class SceneSetting : MonoBehaviour
             {
                 PlayerPrefs.SetInt(_levelAndCacheName[_curLevel + 1], 0);
                 _curLevel += 1;
+                _curLevelIdx = 0;
             }
 
             return string.Empty;

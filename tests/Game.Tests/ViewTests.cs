@@ -37,6 +37,10 @@ public class ViewTests
         Play.Boot();
         var ss = SceneSetting.instance;
         Assert.False(ss.isLevelOpen(Level.hard));
+        // The last easy level before the hidden one opens normal, whose first level becomes current.
+        ss.setCurLevel(0, 1);
+        Assert.Equal("", ss.onSucess("gas"));
+        Assert.Equal(new Vector2(1, 0), ss.getLevelAndIdx());
         ss.setCurLevel(1, 1);
         Assert.Equal("", ss.onSucess("gas"));
         Assert.Equal(1, PlayerPrefs.GetInt("lastNormalLevel"));
