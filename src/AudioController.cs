@@ -52,7 +52,8 @@ public class AudioController : MonoBehaviour {
 		}
 		if (bgMusic.isPlaying && isTween) {
 			AudioSource curMusic = bgMusic;
-			 _curTween = DOTween.To (() => curMusic.volume, (float x) => curMusic.volume = x, 0, time)
+			 // The playing music fades out over half a second while the new one starts.
+			 _curTween = DOTween.To (() => curMusic.volume, (float x) => curMusic.volume = x, 0, 0.5f)
 				.OnComplete(() => {curMusic.Stop();});
 			bgMusic = backUpBgMusic;
 			backUpBgMusic = curMusic;
@@ -143,12 +144,15 @@ public class AudioController : MonoBehaviour {
 			_curTween.Kill ();
 		}
 		bgMusic.Play ();
-		_curTween = DOTween.To (()=>bgMusic.volume,  (float x)=>bgMusic.volume = x, 1, time)
+		_curTween = DOTween.To (()=>bgMusic.volume,  (float x)=>bgMusic.volume = x, _globalVol, time)
 			.OnComplete(()=>{_curTween = null;});
 	}
 	public void setBgVolume(float vol , float time = 0){
 		if (_globalVol == 0) {
 			return;
+		}
+		if (_curTween != null) {
+			_curTween.Kill ();
 		}
 		if (time <= 0f) {
 			bgMusic.volume = vol;

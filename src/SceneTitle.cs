@@ -20,6 +20,13 @@ public class SceneTitle : MonoBehaviour
         gameObject.SetActive(false);
 
         ani.stop(false);
+        // A reveal cut short still ends its typing sound and gives the music back.
+        if (_audio != null && _audio.loop)
+        {
+            _audio.loop = false;
+            GameManager.instance.audioController.stop(_audio);
+            GameManager.instance.audioController.setBgVolume(1f, 0.5f);
+        }
     }
 
     public void show(string str)

@@ -112,6 +112,16 @@ public partial class JobTests
         var shot = Object.FindObjectsOfType<AudioSource>().Where(a => a.clip == G.setting.shootAudio).ToList();
         Assert.NotEmpty(shot);
         Assert.All(shot, a => Assert.Equal(0f, a.volume));
+        // a title cut short stops its typing sound; the music comes back muted; new music fades the old out
+        G.mainUI.sceneTitle.hide();
+        audio.stopBg(0.5f);
+        audio.recoverBg(0.5f);
+        Play.Do("wait 1");
+        Assert.DoesNotContain(Object.FindObjectsOfType<AudioSource>(), a => a.clip == G.setting.typeAudio && a.isPlaying);
+        Assert.Equal(0f, audio.bgMusic.volume);
+        audio.playBg();
+        Play.Do("wait 0.2");
+        Assert.True(audio.backUpBgMusic.isPlaying);
         // and back on
         Play.Do("click PauseBtn", "click PauseMusic", "click PauseEffect");
         Assert.Equal("0", Pref("musicOn"));
