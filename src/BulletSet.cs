@@ -70,9 +70,11 @@ public class BulletSet : MonoBehaviour
         }
 
         // 警戒处理
-        if (showWarning && val <= 0 && !warningObj.activeSelf)
+        if (showWarning && val <= 0)
         {
-            _warningCo = StartCoroutine(warning());
+            // A warning already blinking goes on.
+            if (!warningObj.activeSelf)
+                _warningCo = StartCoroutine(warning());
         }
         else
         {

@@ -66,7 +66,7 @@ public class CoinGroup : MonoBehaviour,ITimerEvent
         _completeCount = 0;
         for (var i = 0; i < coinDatas.Length; ++i)
         {
-            coinDatas[i].x = headPos.x + UnityEngine.Random.Range(-showPosRangeX, showPosUnitRange);
+            coinDatas[i].x = headPos.x + UnityEngine.Random.Range(-showPosRangeX + showPosUnitRange * i, -showPosRangeX + showPosUnitRange * (i + 1));
             coinDatas[i].y = headPos.y + UnityEngine.Random.Range(0, showPosRangeY);
             // Horizontal speed ranges step by vx/2 per coin index, so later coins drift further
             // right.

@@ -26,7 +26,7 @@ public class ComboText : MonoBehaviour
             // Returns to the pool when the move ends.
             GameManager.instance.gamePool.Despawn(transform);
         });
-        // Second tween, delayed to 0.2 s before twice the duration.
-        ColorUtil.doFade(comboTxt, 1f, 0.2f).SetDelay(duration + duration - 0.2f);
+        // Fades out over the last 0.2 s of the move, before the text returns to the pool.
+        ColorUtil.doFade(comboTxt, 0f, 0.2f).SetDelay(duration - 0.2f);
     }
 }

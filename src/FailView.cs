@@ -149,8 +149,9 @@ public class FailView : MonoBehaviour {
 		}));
 
 		s.Append(ColorUtil.doFade(cg, 1, 0.3f));
-		// Waits only as long as the fade, not the whole sequence, before enabling touch.
-		yield return new WaitForSeconds(0.3f);
-		_touchEnable = true;
+		// Touch is enabled once the whole sequence has played.
+		s.OnComplete(()=> {
+			_touchEnable = true;
+		});
 	}
 }

@@ -31,12 +31,10 @@ public class ScoreRolling : MonoBehaviour
         _targetScore = score;
         _gapScore = gapScore;
 
-        if (isAni && gameObject.activeSelf)
+        if (isAni && gameObject.activeSelf && score > _lastScore)
         {
             // A new animated target while a roll is already running only moves the target, and the
-            // running roll keeps its step and delay. An equal target divides by zero. A lower
-            // target gives a negative wait and a loop that ends at once, so the text keeps the old
-            // value.
+            // running roll keeps its step and delay. An equal or lower target is shown at once.
             if (_curRoutine == null)
             {
                 gap = new WaitForSeconds(0.05f / (_targetScore - _lastScore));
