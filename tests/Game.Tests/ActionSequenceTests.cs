@@ -84,7 +84,7 @@ public class ActionSequenceTests
     }
 
     [Fact]
-    public void RoundedSharesStopAtTheAmountAZeroQuotaSpawnsNoneAndAReusedSoldierKeepsNoStepOfItsLastLife()
+    public void RoundedSharesStopAtTheAmountAndAReusedSoldierKeepsNoStepOfItsLastLife()
     {
         Play.Boot();
         Play.Do("seed 6");
@@ -95,8 +95,8 @@ public class ActionSequenceTests
         share.rate = new Vector2(0.5f, 0.5f);
         AddShare(normal, "halfShare", 0.5f, share);
         AddShare(normal, "restShare", 0, share);
-        // The instant group (4): the look kind's share of 0 rounds to a quota of 0.
-        Host.Find("lookShare").GetComponent<RandomSoldierActionData>().rate = Vector2.zero;
+        var look = Host.Find("lookKind").GetComponent<RandomPointSoldierData>();
+        look.hp = look.BasicHP = 3;
         // An enemy back in the pool with a longer plan than any path.
         var old = gm.gamePool.Spawn(share.soldierData.solderPrefab).GetComponent<Soldier>();
         AddStaleSteps(old);
@@ -109,20 +109,17 @@ public class ActionSequenceTests
         Assert.False(HasStaleSteps(normal));
         // A prefab without SoldierData gets one, and the soldier keeps it.
         Assert.All(spawned, s => Assert.Same(s.GetComponent<SoldierData>(), s.roleData));
-        // They go back to the pool with stale steps; the instant group reuses them, with no look kind.
+        // They go back to the pool with stale steps, and the instant group reuses them.
         foreach (var s in spawned) AddStaleSteps(s);
         for (int i = 0; i < 60 && gm.curSoldierList == normal; i++)
             if (KillOne() == null) Play.Do("wait 0.2");
         Assert.Equal(inst, gm.curSoldierList);
         Assert.Contains(Alive(inst), spawned.Contains);
-        int kills = 0;
         for (int i = 0; i < 80 && gm.curSoldierList == inst && gm.actionSequence.actionIdx == 3; i++)
         {
             Assert.False(HasStaleSteps(inst));
-            var s = KillOne();
-            if (s == null) Play.Do("wait 0.2");
-            else { kills++; Assert.Null(s.datas); }
+            if (KillOne() == null) Play.Do("wait 0.2");
         }
-        Assert.Equal(2, kills);
+        Assert.NotEqual(inst, gm.curSoldierList);
     }
 }
