@@ -22,6 +22,25 @@ public class ActionSequenceTests
         return s;
     }
 
+    /// Gives a soldier's plan steps that no path writes (a 99 s pause), as an earlier life may leave.
+    static void AddStaleSteps(Soldier s)
+    {
+        var plan = s.GetComponent<SoldierActionSequence>()._actionList;
+        for (int i = 0; i < 40; i++) plan.Add(new SoldierAction(s.transform) { type = SoldierAction.operationType.pause, duration = 99 });
+    }
+
+    static bool HasStaleSteps(Transform list) =>
+        list.GetComponentsInChildren<Soldier>().Any(s => s.GetComponent<SoldierActionSequence>()._actionList.Any(a => a.type == SoldierAction.operationType.pause && a.duration == 99));
+
+    static void AddShare(Transform group, string name, float rate, RandomPoint[] born, RandomPointSoldierData kind)
+    {
+        var s = new GameObject(name).AddComponent<RandomSoldierActionData>();
+        s.transform.SetParent(group, false);
+        s.rate = new Vector2(rate, rate);
+        s.bornPoint = born;
+        s.soldierData = kind;
+    }
+
     [Fact]
     public void NormalGroupSpawnsItsAmountCappedByMaxNumAndInstantGroupKeepsMinToMaxMinusOneAliveUntilItsQuotasAreSpent()
     {
@@ -35,11 +54,7 @@ public class ActionSequenceTests
         Transform normal = Host.Find("normalGroup").transform, inst = Host.Find("instantGroup").transform;
         var share = normal.GetComponentInChildren<RandomSoldierActionData>();
         share.maxNum = 2;
-        var rest = new GameObject("restShare").AddComponent<RandomSoldierActionData>();
-        rest.transform.SetParent(normal, false);
-        rest.rate = new Vector2(0, 0);
-        rest.bornPoint = share.bornPoint;
-        rest.soldierData = look;
+        AddShare(normal, "restShare", 0, share.bornPoint, look);
         Play.Do("wait 0.1");
         var spawned = normal.GetComponentsInChildren<Soldier>();
         Assert.Equal(2, spawned.Count(s => s.datas == null));
@@ -63,26 +78,6 @@ public class ActionSequenceTests
         Assert.Equal(5, gm.actionSequence.actionIdx);
     }
 
-    /// Gives a soldier's plan steps that no path writes (a 99 s pause), as an earlier life may leave.
-    static void AddStaleSteps(Soldier s)
-    {
-        var plan = s.GetComponent<SoldierActionSequence>()._actionList;
-        for (int i = 0; i < 40; i++) plan.Add(new SoldierAction(s.transform) { type = SoldierAction.operationType.pause, duration = 99 });
-    }
-
-    static bool HasStaleSteps(Transform list) =>
-        list.GetComponentsInChildren<Soldier>().Any(s => s.GetComponent<SoldierActionSequence>()._actionList.Any(a => a.type == SoldierAction.operationType.pause && a.duration == 99));
-
-    static RandomSoldierActionData AddShare(Transform group, string name, float rate, RandomSoldierActionData like)
-    {
-        var s = new GameObject(name).AddComponent<RandomSoldierActionData>();
-        s.transform.SetParent(group, false);
-        s.rate = new Vector2(rate, rate);
-        s.bornPoint = like.bornPoint;
-        s.soldierData = like.soldierData;
-        return s;
-    }
-
     [Fact]
     public void RoundedSharesStopAtTheAmountAndAReusedSoldierKeepsNoStepOfItsLastLife()
     {
@@ -93,8 +88,8 @@ public class ActionSequenceTests
         // The normal group (3): shares of 0.5 and 0.5 round to 2 and 2; the last share takes the rest.
         var share = normal.GetComponentInChildren<RandomSoldierActionData>();
         share.rate = new Vector2(0.5f, 0.5f);
-        AddShare(normal, "halfShare", 0.5f, share);
-        AddShare(normal, "restShare", 0, share);
+        AddShare(normal, "halfShare", 0.5f, share.bornPoint, share.soldierData);
+        AddShare(normal, "restShare", 0, share.bornPoint, share.soldierData);
         var look = Host.Find("lookKind").GetComponent<RandomPointSoldierData>();
         look.hp = look.BasicHP = 3;
         // An enemy back in the pool with a longer plan than any path.
